@@ -155,7 +155,7 @@ public class LoadingManager : MonoBehaviour
         logger.InfoFormat("Loading: {0}", SceneName);
         var startTime = Time.realtimeSinceStartup;
         Application.backgroundLoadingPriority = ThreadPriority.Low;
-        loadAsyncOperation = SceneManager.LoadSceneAsync(SceneName);
+        loadAsyncOperation = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(SceneName);
         // Without activation the load stops at 0.9 progress and the scene swaps in only once
         // OnFadeComplete allows it.
         loadAsyncOperation.allowSceneActivation = false;

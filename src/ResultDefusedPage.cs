@@ -89,13 +89,17 @@ public class ResultDefusedPage : ResultMissionPage
     }
 
     /// <summary>
-    /// Shows the best-time note every time it is called, whether or not the record is a best one.
+    /// The star and the best-time note are shown only for a best record.
     /// </summary>
     protected override void ImmediatelyShow()
     {
         Stamp.SetActive(true);
         RemainingTimeTitle.ImmediatelyShowText();
+        if (RecordManager.Instance.IsBestRecord(RecordManager.Instance.GetCurrentRecord()))
+        {
+            RemainingTime.FullText = RemainingTime.FullText.TrimEnd('*') + '*';
+            NewBestTime.ImmediatelyShowText();
+        }
         RemainingTime.ImmediatelyShowText();
-        NewBestTime.ImmediatelyShowText();
     }
 }

@@ -7,13 +7,9 @@ namespace Assets.Scripts.Lightmapping
 	public class LightmapTextureResolution
 	{
 		public string Name;
-		/// <summary>
-		/// Both this tooltip and the one on MaxAtlasHeight name the other axis; the field name is
-		/// the one to trust.
-		/// </summary>
-		[Tooltip("Applied to LightmapEditorSettings.maxAtlasHeight before baking. Overrides scene settings.")]
-		public int MaxAtlasWidth = 4096;
 		[Tooltip("Applied to LightmapEditorSettings.maxAtlasWidth before baking. Overrides scene settings.")]
+		public int MaxAtlasWidth = 4096;
+		[Tooltip("Applied to LightmapEditorSettings.maxAtlasHeight before baking. Overrides scene settings.")]
 		public int MaxAtlasHeight = 4096;
 		[Tooltip("Applied to LightmapEditorSettings.bakeResolution before baking. Overrides scene settings.")]
 		public int BakedTexelsPerWorldUnit = 50;

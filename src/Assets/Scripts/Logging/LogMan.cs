@@ -25,7 +25,7 @@ namespace Assets.Scripts.Logging
         protected static bool isLoggingConfiguredFromEmbeddedFile = false;
 
         /// <summary>
-        /// Guarded so the log handler is added only once; the other methods shown never call it.
+        /// Guarded so the log handler is added only once; SetupLoggingFromEmbeddedConfig calls it.
         /// </summary>
         protected static void Initialize()
         {
@@ -49,6 +49,7 @@ namespace Assets.Scripts.Logging
         public static void SetupLoggingFromEmbeddedConfig()
         {
             Debug.Log("Configuring logging from embedded logConfig asset.");
+            Initialize();
 
             try
             {

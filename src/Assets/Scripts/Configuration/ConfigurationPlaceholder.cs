@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Configuration
+{
+    /// <summary>Keeps the namespace that the first commit imports; nothing in this build lives here.</summary>
+    internal static class ConfigurationPlaceholder
+    {
+    }
+}

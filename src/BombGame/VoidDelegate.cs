@@ -1,0 +1,5 @@
+namespace BombGame
+{
+    /// <summary>A callback without arguments or result.</summary>
+    public delegate void VoidDelegate();
+}

@@ -1,0 +1,6 @@
+/// <summary>A side of the bomb.</summary>
+public enum FaceEnum
+{
+	Front,
+	Rear
+}
