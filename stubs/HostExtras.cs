@@ -7,13 +7,13 @@ namespace UnityEngine
 {
     public static partial class Host
     {
-        /// <summary>The text of every active TextMeshPro and TextMesh, in hierarchy order, empty ones skipped.</summary>
+        /// <summary>The text of every active TextMeshPro and TextMesh, in hierarchy order; empty and fully transparent ones skipped.</summary>
         public static IEnumerable<string> ActiveTexts()
         {
             foreach (GameObject root in RootObjects())
                 foreach (Component c in root.GetComponentsInChildren<Component>())
                 {
-                    string text = c is TMPro.TextMeshPro tmp && tmp.enabled ? tmp.text : c is TextMesh tm ? tm.text : null;
+                    string text = c is TMPro.TextMeshPro tmp && tmp.enabled && tmp.color.a > 0 ? tmp.text : c is TextMesh tm && tm.color.a > 0 ? tm.text : null;
                     if (!string.IsNullOrEmpty(text)) yield return text;
                 }
         }
