@@ -164,9 +164,7 @@ public class InteractiveManualLargePageView : MonoBehaviour
         switch (currentPageViewStyle)
         {
             case PageViewStyleEnum.Single:
-                // Clamping to Count - 2 in both styles keeps the right page valid, but in single
-                // view the last page can then only be reached with NextPage.
-                currentPageSingleIndex = Mathf.Clamp(index, 0, this.parentManual.ManualPageMaterials.Count - 2);
+                currentPageSingleIndex = Mathf.Clamp(index, 0, this.parentManual.ManualPageMaterials.Count - 1);
                 SetPage(PageSingle, currentPageSingleIndex);
                 break;
             case PageViewStyleEnum.SideBySide:

@@ -151,6 +151,7 @@ public class SecondScreenControls : MonoBehaviour
 				KTInputManager.Instance.PlayerSettings.SecondScreenMode = SecondScreenManager.SecondScreenModeEnum.InteractiveManual;
 				SecondScreenManager.Instance.SwitchMode(SecondScreenManager.SecondScreenModeEnum.InteractiveManual);
 			}
+			KTInputManager.Instance.SavePlayerSettings();
 		}
 	}
 }

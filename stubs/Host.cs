@@ -124,6 +124,7 @@ namespace UnityEngine
             if (!scenes.TryGetValue(name, out Action build)) { RequestLoad(name, null); return; }
             foreach (GameObject go in objects.ToArray()) if (go.transform.parentTr == null && !go.kept) DestroyNow(go);
             ActiveSceneName = name;
+            Console.WriteLine("Loading scene: " + name);
             Time.levelStart = Time.now;
             hold++;
             try { build(); }

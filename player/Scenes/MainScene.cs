@@ -46,7 +46,7 @@ public static class MainScene
         return screen;
     }
 
-    static GameObject Unlock()
+    public static GameObject Unlock()
     {
         var root = Host.NewPrefab("UnlockState");
         var state = root.AddComponent<UnlockState>();
@@ -66,6 +66,7 @@ public static class MainScene
         v.Digits = new TextMeshPro[3]; v.DigitBackings = new VerificationDigitBacking[3];
         for (int i = 0; i < 3; i++) { v.Digits[i] = Build.Text(vs, "Digit" + i, ""); v.DigitBackings[i] = Build.Add<VerificationDigitBacking>(vs, "Backing" + i); }
         v.IncorrectBacking = Build.Add<FlashAndFadeVertAlpha>(vs, "Incorrect");
+        Build.Text(v.IncorrectBacking.gameObject, "Text", "Incorrect code").color = new Color(1, 1, 1, 0);
         v.CorrectBacking = Build.Add<VertexColor>(vs, "Correct");
         Selectable b;
         var controls = Screen(mm.gameObject, "ControlsScreen", "Controls help", "Back", out b);
@@ -83,6 +84,7 @@ public static class MainScene
         var root = Host.NewPrefab("SetupState");
         var state = root.AddComponent<SetupState>();
         var room = Build.Add<Room>(root, "SetupRoom");
+        Rooms.Light(room.gameObject);
         state.Room = room.gameObject;
         var binder = Build.Add<BombBinder>(room.gameObject, "BombBinder");
         binder.Selectable = binder.gameObject.AddComponent<Selectable>();
@@ -155,6 +157,7 @@ public static class MainScene
             b.Faces.Add(face);
         }
         gen.bombCasePrefab = bomb;
+        Rooms.Light(state.Room.gameObject, b.visualTransform.gameObject);
         var timer = Host.NewPrefab("Timer").AddComponent<TimerComponent>();
         timer.ComponentType = ComponentTypeEnum.Timer;
         timer.Display = Build.Text(timer.gameObject, "Display", "");
@@ -179,10 +182,21 @@ public static class MainScene
         p.Stamp = Build.Text(p.gameObject, "Stamp", typeof(T).Name.Contains("Defused") ? "DEFUSED" : "EXPLODED").gameObject;
         foreach (var f in typeof(T).GetFields())
         {
-            if (f.FieldType == typeof(TypewrittenText)) { var tm = Build.Text(p.gameObject, f.Name, f.Name); var t = tm.gameObject.AddComponent<TypewrittenText>(); f.SetValue(p, t); }
+            if (f.FieldType == typeof(TypewrittenText)) { var tm = Build.Text(p.gameObject, f.Name, Label(f.Name)); var t = tm.gameObject.AddComponent<TypewrittenText>(); f.SetValue(p, t); }
             if (f.FieldType == typeof(TextMeshPro) && f.GetValue(p) == null) f.SetValue(p, Build.Text(p.gameObject, f.Name, ""));
         }
         return p;
+    }
+
+    static string Label(string field)
+    {
+        switch (field)
+        {
+            case "RemainingTimeTitle": return "Time Remaining";
+            case "CauseOfExplosionTitle": return "Cause of Explosion";
+            case "NewBestTime": return "New Best Time!";
+            default: return "";
+        }
     }
 
     static GameObject PostGame()

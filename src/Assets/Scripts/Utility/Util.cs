@@ -16,7 +16,7 @@ namespace Assets.Scripts.Utility
 
         /// <summary>
         /// Mirroring to the monitor sometimes does not take; it is switched off and, a frame later,
-        /// set to what the second screen's mode needs.
+        /// set to what the second screen's mode needs. Spectators are warned when it mirrors.
         /// </summary>
         public static IEnumerator FixMirroringBug()
         {
@@ -25,6 +25,10 @@ namespace Assets.Scripts.Utility
             VRSettings.showDeviceView = !mirror;
             yield return null;
             VRSettings.showDeviceView = mirror;
+            if (mirror)
+            {
+                SecondScreenManager.Instance.MirroredDisplayOverlay.ShowSpecatorWarning();
+            }
         }
 
         public static IEnumerator PerformDelegateAfterDelayRoutine(float delay, Action action)
