@@ -83,6 +83,8 @@ public static class Program
             default:
                 return false;
         }
+        // The press frame, then a frame without it, so that the next command's press is a new one.
+        Host.RunFrame();
         Host.RunFrame();
         return true;
     }

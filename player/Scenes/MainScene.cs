@@ -14,12 +14,12 @@ public static class MainScene
         musicPrefab.AddComponent<PlaylistController>();
         musicPrefab.AddComponent<MusicController>();
         unlock = Unlock(); setup = Setup(); gameplay = Gameplay(); postgame = PostGame();
-        Host.RegisterScene("mainScene", () => Main(true));
-        Host.RegisterScene("gameplayScene", () => Main(false));
-        Host.RegisterScene("gameplayLoadingScene", () => Main(false));
+        Host.RegisterScene("mainScene", () => Scene(true));
+        Host.RegisterScene("gameplayScene", () => Scene(false));
+        Host.RegisterScene("gameplayLoadingScene", () => Scene(false));
     }
 
-    static void Main(bool main)
+    static void Scene(bool main)
     {
         var prefabs = new GameObject("Prefabs").AddComponent<Prefabs>();
         prefabs.MusicControllerPrefab = musicPrefab;
