@@ -17,11 +17,7 @@ namespace UnityEngine
 
         public static bool runInBackground { get; set; }
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
         public static string persistentDataPath { get => dataPath ?? Directory.GetCurrentDirectory(); set => dataPath = value; }
-        public static string loadedLevelName => Host.ActiveSceneName;
         public static void LoadLevel(string name) => Host.RequestLoad(name, null);
         public static void Quit() => Host.QuitRequested = true;
 
@@ -42,10 +38,8 @@ namespace UnityEngine
         static string S(object m) => m?.ToString() ?? "Null";
         public static void Log(object message) => Application.Log(S(message), "", LogType.Log);
         public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Application.Log(S(message), "", LogType.Warning);
         public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Application.Log(S(message), "", LogType.Error);
         public static void LogError(object message, Object context) => LogError(message);
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));

@@ -3,7 +3,7 @@
 // Update; Tick; coroutines resumed (null/0 next frame, WaitForSeconds by game time, Coroutine/AsyncOperation when
 // done); LateUpdate; render (OnPostRender on objects with an enabled Camera); WaitForEndOfFrame coroutines;
 // end-of-frame destroys; requested scene loads; EndOfFrame; this frame's input clears.
-// Scene loads requested with Application.LoadLevel / SceneManager.LoadScene(Async) happen at the end of the frame,
+// Scene loads requested with Application.LoadLevel / SceneManager.LoadSceneAsync happen at the end of the frame,
 // after the destroys: non-kept roots are destroyed, the builder runs, then Awake/OnEnable in creation order, and
 // Start before the next frame's Update. An async load stays at progress 0.9 while allowSceneActivation is false.
 using System;
@@ -102,7 +102,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); Coroutine.all.Clear(); scenes.Clear(); resources.Clear(); doomed.Clear(); loads.Clear();
             holder = null; ActiveSceneName = null; QuitRequested = false; FrameDelta = 1 / 60f;
             ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
-            Time.now = Time.real = Time.levelStart = 0; Time.frameCount = 0; Time.deltaTime = Time.unscaledDeltaTime = 0; Time.timeScale = 1;
+            Time.now = Time.real = 0; Time.frameCount = 0; Time.deltaTime = Time.unscaledDeltaTime = 0; Time.timeScale = 1;
             Input.pending.Clear(); Input.down.Clear(); Input.mousePosition = Vector3.zero;
             Screen.SetResolution(1920, 1080, true); Cursor.visible = true; Cursor.lockState = CursorLockMode.None;
             Application.dataPath = null; Application.runInBackground = false; Application.backgroundLoadingPriority = ThreadPriority.BelowNormal;
@@ -125,7 +125,6 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray()) if (go.transform.parentTr == null && !go.kept) DestroyNow(go);
             ActiveSceneName = name;
             Console.WriteLine("Loading scene: " + name);
-            Time.levelStart = Time.now;
             hold++;
             try { build(); }
             catch (Exception e) { Debug.LogException(e); }

@@ -71,7 +71,8 @@ namespace InControl
     public static class InputManager
     {
         public static event Action<InputDevice> OnDeviceAttached;
-        public static event Action<InputDevice> OnDeviceDetached;
+        /// <summary>The host never detaches a device, so this is never raised.</summary>
+        public static event Action<InputDevice> OnDeviceDetached { add { } remove { } }
         public static bool EnableXInput;
         public static string Platform = "Stand-in";
         static readonly List<InputDevice> devices = new List<InputDevice>();
@@ -84,13 +85,6 @@ namespace InControl
             if (OnDeviceAttached != null) OnDeviceAttached(device);
         }
 
-        public static void DetachDevice(InputDevice device)
-        {
-            devices.Remove(device);
-            if (ActiveDevice == device) ActiveDevice = InputDevice.Null;
-            if (OnDeviceDetached != null) OnDeviceDetached(device);
-        }
-
         internal static void EndFrame()
         {
             foreach (InputDevice d in devices) d.ClearPresses();
@@ -101,7 +95,6 @@ namespace InControl
             devices.Clear();
             ActiveDevice = InputDevice.Null;
             OnDeviceAttached = null;
-            OnDeviceDetached = null;
             EnableXInput = false;
         }
     }

@@ -9,14 +9,7 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; internal set; }
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButton(int button) => down.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => false;
-        public static bool anyKeyDown => down.Count > 0;
-        public static bool anyKey => down.Count > 0;
-        public static float GetAxis(string axisName) => 0f;
     }
 
     /// <summary>Key codes (Unity's values).</summary>

@@ -15,7 +15,6 @@ namespace UnityEngine
         public string name { get => GetName(); set => SetName(value); }
         internal virtual string GetName() => objName;
         internal virtual void SetName(string value) => objName = value;
-        public int GetInstanceID() => id;
         internal Object Copy() { Object o = (Object)MemberwiseClone(); o.id = ++nextId; return o; }
 
         static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
@@ -35,7 +34,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Host.Destroy(obj, 0);
         public static void Destroy(Object obj, float t) => Host.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {

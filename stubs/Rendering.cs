@@ -28,7 +28,6 @@ namespace UnityEngine
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0f; }
         public void SetColor(string name, Color value) { colors[name] = value; }
         public Color GetColor(string name) { return colors.TryGetValue(name, out var c) ? c : Color.white; }
         public bool SetPass(int pass) { return true; }

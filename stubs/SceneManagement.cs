@@ -1,17 +1,9 @@
 // Stand-in for the Unity engine's SceneManager (not the real engine): scenes are host-registered builders.
 namespace UnityEngine.SceneManagement
 {
-    /// <summary>A loaded scene (its name).</summary>
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     /// <summary>Scene loading; the load happens at the end of the frame (see Host).</summary>
     public static class SceneManager
     {
         public static AsyncOperation LoadSceneAsync(string sceneName) => Host.RequestLoad(sceneName, new AsyncOperation());
-        public static void LoadScene(string sceneName) => Host.RequestLoad(sceneName, null);
-        public static Scene GetActiveScene() => new Scene { name = Host.ActiveSceneName };
     }
 }

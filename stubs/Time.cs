@@ -4,13 +4,11 @@ namespace UnityEngine
     /// <summary>Simulated game time; every frame adds Host.FrameDelta.</summary>
     public static class Time
     {
-        internal static double now, real, levelStart;
+        internal static double now, real;
         public static float time => (float)now;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime => (float)real;
         public static float realtimeSinceStartup => (float)real;
-        public static float timeSinceLevelLoad => (float)(now - levelStart);
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }

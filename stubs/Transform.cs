@@ -17,7 +17,6 @@ namespace UnityEngine
 
         public Transform parent { get => parentTr; set => SetParent(value, true); }
         public Transform root { get { Transform t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
@@ -80,7 +79,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentTr == null ? localScale : Vector3.Scale(parentTr.lossyScale, localScale);
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.LookRotation(Vector3.Cross(right, value), value); }
         public Vector3 right => rotation * Vector3.right;
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
@@ -98,8 +96,6 @@ namespace UnityEngine
             return new Vector3(D(p.x, localScale.x), D(p.y, localScale.y), D(p.z, localScale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void LookAt(Transform target) => LookAt(target.position);

@@ -1,14 +1,10 @@
 using System;
-using UnityEngine;
 
 namespace Assets.Scripts.Lightmapping
 {
-    /// <summary>A note kept with a room's lightmaps about a colour used in them (editor notes only).</summary>
+    /// <summary>Editor notes kept with a room's lightmaps; the game reads nothing from them.</summary>
     [Serializable]
     public class LightmapColourNotes
     {
-        public Color Colour = Color.white;
-        [TextArea(2, 4)]
-        public string Notes;
     }
 }
