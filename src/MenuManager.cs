@@ -5,8 +5,8 @@ using InControl;
 using UnityEngine;
 
 /// <summary>
-/// Shows the unlock room's screens by ScreenType. Push lays a screen over the current one and cancel
-/// on it returns; Swap replaces the current one.
+/// Shows the unlock room's screens by ScreenType. Push lays a screen over the current one, and cancel
+/// or its Back button returns; Swap replaces the current one.
 /// </summary>
 public class MenuManager : MonoBehaviour
 {
@@ -86,6 +86,7 @@ public class MenuManager : MonoBehaviour
             foreach (Selectable child in selectable.Children)
             {
                 child.OnCancel = PopScreen;
+                child.OnInteract = () => { PopScreen(); return false; };
             }
         }
         screen.EnterScreenComplete();

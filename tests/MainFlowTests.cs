@@ -25,10 +25,10 @@ namespace Tests
             string folder = Player.NewSaveFolder();
             string output = Player.Run(Continue + "#screen\nshow\n"
                 + "key Alpha1\nkey Alpha2\nkey Alpha3\n#typed\nshow\nkey Return\n#wrong\nshow\nwait 1\n"
-                // 2, 4, 1 on the keypad, down to Learn More and back, the controls screen on a mouse click, then Submit.
+                // 2, 4, 1 on the keypad, down to Learn More and its Back button, the controls screen on a mouse click and cancel, then Submit.
                 + "pad DPadRight\npad Action1\npad DPadDown\npad DPadLeft\npad Action1\npad DPadUp\npad Action1\n"
                 + "pad DPadDown\nwait 0.05\npad DPadDown\nwait 0.05\npad DPadDown\nwait 0.05\npad DPadDown\npad DPadRight\npad Action1\n#learn\nshow\n"
-                + "pad Action2\nmouse 0\n#controls\nshow\npad Action2\n#back\nshow\npad DPadRight\npad Action1\nwait 3\n#next\nshow\n", folder);
+                + "pad Action1\nmouse 0\n#controls\nshow\npad Action2\n#back\nshow\npad DPadRight\npad Action1\nwait 3\n#next\nshow\n", folder);
 
             Assert.Contains("| Manual version 1\n| verification code", After(output, "screen"));
             Assert.EndsWith("| verification code\n| 1\n| 2\n| 3\n", After(output, "typed"));
@@ -36,6 +36,7 @@ namespace Tests
             Assert.Contains("| Learn more text\n| Back", After(output, "learn"));
             Assert.Contains("| Controls help\n| Back", After(output, "controls"));
             Assert.EndsWith("| verification code\n| 2\n| 4\n| 1\n", After(output, "back"));
+            Assert.DoesNotContain("Learn more text", After(output, "back"));
             Assert.Contains("| Controls tutorial intro\n| Continue\n", After(output, "next"));
             string progression = File.ReadAllText(Path.Combine(folder, "progression.xml"));
             Assert.Contains("<string>1</string>", progression);
