@@ -1,4 +1,8 @@
 using System.IO;
+using Assets.Scripts.Input;
+using InControl;
+using UnityEngine;
+using UnityEngine.VR;
 using Xunit;
 
 namespace Tests
@@ -49,6 +53,71 @@ namespace Tests
             File.WriteAllText(path, "not xml");
             Player.Run("wait 1\n", folder);
             Assert.Contains("<PlayerSettings", File.ReadAllText(path));
+        }
+    
+        /// <summary>Starts in VR in-process in a fresh save folder, continues with a tap (gaze controls) and opens mainScene.</summary>
+        static void StartInVR()
+        {
+            Host.Reset();
+            KTInputManager.CurrentDevice = KTInputManager.CurrentSecondScreenDevice = InputDevice.Null;
+            VRSettings.enabled = true;
+            Application.persistentDataPath = Player.NewSaveFolder();
+            Scenes.Register();
+            Host.LoadScene("loadingScene");
+            Host.RunFor(7);
+            Host.PressMouse(0);
+            Host.RunFor(3);
+        }
+
+        [Fact]
+        public void AHeadsetVolumeChangeShowsItsStepForOneAndAHalfSecondsThenFadesOut()
+        {
+            StartInVR();
+            Assert.Equal(ControlType.Gaze, KTInputManager.Instance.CurrentControlType);
+            Renderer popup = KTInputManager.Instance.GazeControls.VolumeControl.GetComponent<Renderer>();
+            Assert.False(popup.enabled);
+
+            AudioListener.volume = 0.6f;
+            Host.RunFrame();
+            Assert.True(popup.enabled);
+            Assert.Equal(0.375f, popup.material.mainTextureOffset.y, 4);
+            AudioListener.volume = 0f;
+            Host.RunFrame();
+            Assert.Equal(0.9375f, popup.material.mainTextureOffset.y, 4);
+
+            Host.RunFor(1.4f);
+            Assert.True(popup.enabled);
+            Assert.Equal(1f, popup.sharedMaterial.color.a);
+            Host.RunFor(0.35f);
+            Assert.True(popup.enabled);
+            Assert.InRange(popup.sharedMaterial.color.a, 0.01f, 0.99f);
+            Host.RunFor(0.5f);
+            Assert.False(popup.enabled);
+        }
+
+        [Fact]
+        public void ResettingTheOrientationInVRRecentersOnceWhileBlackAndOutsideVRDoesNothing()
+        {
+            StartInVR();
+            int before = InputTracking.RecenterCount;
+
+            SceneManager.Instance.ResetOrientation();
+            Host.RunFor(0.2f);
+            SceneManager.Instance.ResetOrientation();
+            Assert.Equal(before, InputTracking.RecenterCount);
+            Host.RunFor(0.5f);
+            Assert.Equal(before + 1, InputTracking.RecenterCount);
+            Host.RunFor(2);
+            Assert.Equal(before + 1, InputTracking.RecenterCount);
+
+            SceneManager.Instance.ResetOrientation();
+            Host.RunFor(2);
+            Assert.Equal(before + 2, InputTracking.RecenterCount);
+
+            VRSettings.enabled = false;
+            SceneManager.Instance.ResetOrientation();
+            Host.RunFor(2);
+            Assert.Equal(before + 2, InputTracking.RecenterCount);
         }
     }
 }
