@@ -86,14 +86,7 @@ namespace Tests
         [Fact]
         public void TheFirstUnfinishedStepOrTheDemoSettingPicksTheFirstScreen()
         {
-            Host.Reset();
-            string folder = Player.NewSaveFolder();
-            Application.persistentDataPath = folder;
-            Scenes.Register();
-            Host.LoadScene("loadingScene");
-            Host.RunFor(7);
-            Host.PressPad(InControl.InputControlType.Action1);
-            Host.RunFor(3);
+            string folder = Player.ContinueInProcess(false);
 
             string Launch(bool unlocked, bool overview, bool controls)
             {

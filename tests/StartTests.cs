@@ -1,6 +1,5 @@
 using System.IO;
 using Assets.Scripts.Input;
-using InControl;
 using UnityEngine;
 using UnityEngine.VR;
 using Xunit;
@@ -54,25 +53,11 @@ namespace Tests
             Player.Run("wait 1\n", folder);
             Assert.Contains("<PlayerSettings", File.ReadAllText(path));
         }
-    
-        /// <summary>Starts in VR in-process in a fresh save folder, continues with a tap (gaze controls) and opens mainScene.</summary>
-        static void StartInVR()
-        {
-            Host.Reset();
-            KTInputManager.CurrentDevice = KTInputManager.CurrentSecondScreenDevice = InputDevice.Null;
-            VRSettings.enabled = true;
-            Application.persistentDataPath = Player.NewSaveFolder();
-            Scenes.Register();
-            Host.LoadScene("loadingScene");
-            Host.RunFor(7);
-            Host.PressMouse(0);
-            Host.RunFor(3);
-        }
 
         [Fact]
         public void AHeadsetVolumeChangeShowsItsStepForOneAndAHalfSecondsThenFadesOut()
         {
-            StartInVR();
+            Player.ContinueInProcess(true);
             Assert.Equal(ControlType.Gaze, KTInputManager.Instance.CurrentControlType);
             Renderer popup = KTInputManager.Instance.GazeControls.VolumeControl.GetComponent<Renderer>();
             Assert.False(popup.enabled);
@@ -98,7 +83,7 @@ namespace Tests
         [Fact]
         public void ResettingTheOrientationInVRRecentersOnceWhileBlackAndOutsideVRDoesNothing()
         {
-            StartInVR();
+            Player.ContinueInProcess(true);
             int before = InputTracking.RecenterCount;
 
             SceneManager.Instance.ResetOrientation();
