@@ -95,6 +95,9 @@ public class InteractiveManual : MonoBehaviour
     /// </summary>
     protected void ShowGridView()
     {
+        // Gathered while the large view is still active; GetComponentsInChildren skips inactive
+        // objects.
+        MenuAnimateOutBase[] toAnimateOut = LargePageView.GetComponentsInChildren<MenuAnimateOutBase>();
         LargePageView.gameObject.SetActive(false);
         GridView.gameObject.SetActive(true);
 
@@ -105,9 +108,6 @@ public class InteractiveManual : MonoBehaviour
         LeftButtonCallout.Set("Change Selection", ButtonCallout.IconEnum.DPad);
         RightButtonCallout.Set("Select Page", ButtonCallout.IconEnum.Button_A);
 
-        // Components are gathered from the view that was just deactivated; GetComponentsInChildren
-        // without includeInactive skips inactive objects, so this may find nothing.
-        MenuAnimateOutBase[] toAnimateOut = LargePageView.GetComponentsInChildren<MenuAnimateOutBase>();
         foreach (MenuAnimateOutBase anim in toAnimateOut)
         {
             anim.AnimateOut();
@@ -124,6 +124,7 @@ public class InteractiveManual : MonoBehaviour
     /// </summary>
     protected void ShowLargeManualPages()
     {
+        MenuAnimateOutBase[] toAnimateOut = GridView.GetComponentsInChildren<MenuAnimateOutBase>();
         GridView.gameObject.SetActive(false);
         LargePageView.gameObject.SetActive(true);
 
@@ -134,7 +135,6 @@ public class InteractiveManual : MonoBehaviour
         LeftButtonCallout.Set("Change Page", ButtonCallout.IconEnum.DPad);
         RightButtonCallout.Set("Grid View", ButtonCallout.IconEnum.Button_B);
 
-        MenuAnimateOutBase[] toAnimateOut = GridView.GetComponentsInChildren<MenuAnimateOutBase>();
         foreach (MenuAnimateOutBase anim in toAnimateOut)
         {
             anim.AnimateOut();

@@ -135,8 +135,8 @@ public class KTInputManager : MonoBehaviour {
 			MouseControls = Instantiate(MouseControlsPrefab).GetComponent<MouseControls>();
 		}
 
-		// Only with both prefabs absent is Gamepad forced; otherwise the stored type is reapplied
-		// and SetControlType ignores it if unsupported.
+		// With both prefabs absent, or a stored Gaze type without the gaze prefab, Gamepad is forced;
+		// otherwise the stored type is reapplied and SetControlType ignores it if unsupported.
 		if (GazeControlsPrefab == null && MouseControlsPrefab == null)
 		{
 			// no gaze controls? switch to gamepad by default
@@ -146,7 +146,7 @@ public class KTInputManager : MonoBehaviour {
 		{
 			// pop up to parent function once CurrentControlType has been determined -- handles case
 			// when NO gaze controls are loaded (i.e. google cardboard)
-			SetControlType(CurrentControlType);
+			SetControlType(GazeControlsPrefab == null && CurrentControlType == ControlType.Gaze ? ControlType.Gamepad : CurrentControlType);
 		}
 
 		InputManager.OnDeviceAttached += OnDeviceAttached;

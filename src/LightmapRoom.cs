@@ -16,15 +16,15 @@ public class LightmapRoom : MonoBehaviour
 {
     protected static Logger logger = log4net.LogManager.GetLogger(typeof (LightmapRoom));
 
-    [ContextMenu("Baking shader should be the Unity Standard shader because it supports coloured bounces, etc.")]
+    [Tooltip("Baking shader should be the Unity Standard shader because it supports coloured bounces, etc.")]
     public Shader BakingShader;
 
-    [ContextMenu(
+    [Tooltip(
         "Should be a material that uses the KT/Lightmapping/Invisible shader. This will enable turning on/off objects while ensuring they always have a spot in the lightmap texture."
         )]
     public Material BakingInvisibleMaterial;
 
-    [ContextMenu(
+    [Tooltip(
         "Objects like light glows and other renderers that may incorrectly block indirect lighting (even when cast shadows is off) should be listed here."
         )]
     public GameObject[] BakingDisabledObjects;

@@ -19,6 +19,8 @@ public class MirroredDisplayOverlay : MonoBehaviour {
         // call does nothing.
         if (AbstractVRDevice.Instance.IsMirrorDisplay())
         {
+            // A warning still showing starts over, so an earlier call cannot hide it early.
+            StopAllCoroutines();
             StartCoroutine(ShowSpectatorWarningRoutine());
         }
     }

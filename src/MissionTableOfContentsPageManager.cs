@@ -144,14 +144,17 @@ public class MissionTableOfContentsPageManager : MonoBehaviour
 
     public void ShowPage(int pageNum, bool playSound = true)
     {
-        // A changed demo setting rebuilds every page and jumps to the first page, because the old
-        // page index may not exist in the new contents. The old page objects are not destroyed
-        // here.
+        // A changed demo setting replaces every page and jumps to the first page, because the old
+        // page index may not exist in the new contents.
         if (DemoManager.Instance.Settings.CustomToC != currentCustomToC)
         {
             logger.Debug("Custom ToC contents changed, rebuilding.");
+            foreach (MissionTableOfContentsPage page in pages)
+            {
+                Destroy(page.gameObject);
+            }
             SetupTableOfContentsMetaData();
-            pageNum = 0;
+            pageNum = currentPage = 0;
         }
         logger.DebugFormat("Showing ToC page {0}.", pageNum);
         for (int i = 0; i < pages.Count; i++)

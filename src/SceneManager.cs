@@ -188,11 +188,11 @@ public class SceneManager : MonoBehaviour
     {
         bool isSetupState = true;
 
-        // The first-launch flow wins if any of these holds: a locked bomb class (checked only when
-        // an unlock state exists), an unwatched overview, or an unfinished controls tutorial.
-        if ((this.UnlockState && !ProgressionManager.Instance.HasUnlockedCurrentBombClass()) ||
+        // When an unlock state exists, the first-launch flow wins if any of these holds: a locked
+        // bomb class, an unwatched overview, or an unfinished controls tutorial.
+        if (this.UnlockState && (!ProgressionManager.Instance.HasUnlockedCurrentBombClass() ||
             !ProgressionManager.Instance.HasWatchedGameOverview() ||
-            !ProgressionManager.Instance.HasCompletedControlsTutorial())
+            !ProgressionManager.Instance.HasCompletedControlsTutorial()))
         {
             this.EnterUnlockState(global::UnlockState.DisplayType.FirstLaunch);
         }

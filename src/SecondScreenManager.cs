@@ -43,10 +43,11 @@ public class SecondScreenManager : MonoBehaviour {
 
     protected void Awake()
     {
-        // A second instance throws instead of replacing Instance, so only one manager is kept
-        // across scene loads.
+        // A second instance destroys itself and throws instead of replacing Instance, so only one
+        // manager is kept across scene loads.
         if (Instance != null)
         {
+            Destroy(gameObject);
             throw new System.Exception("Tried to instantiate a duplicate SecondScreenManager!");
         }
         Instance = this;

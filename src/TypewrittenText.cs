@@ -53,6 +53,8 @@ public class TypewrittenText : MonoBehaviour
             letterDurations[i] = modifiedDuration;
             duration += modifiedDuration;
         }
+        // A typing routine still running is stopped so only the new text is typed.
+        Cancel();
         textMesh.text = string.Empty;
         routine = StartCoroutine(TypeRoutine(delay));
         return duration;

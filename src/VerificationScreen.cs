@@ -211,7 +211,7 @@ public class VerificationScreen : MenuScreen
       this.DigitBackings[this.currentDigit].SetAnimation(VerificationDigitBacking.AnimationState.FadeIn);
     if (this.currentDigit <= this.Digits.Length)
       return;
-    this.currentDigit = 3;
+    this.currentDigit = this.Digits.Length;
   }
 
   public void RemoveDigit()

@@ -17,12 +17,12 @@ namespace Tests
         const string Progress = "<ProgressionManager><UnlockedBombClasses><string>1</string></UnlockedBombClasses>" +
             "<WatchedGameOverview>true</WatchedGameOverview><CompletedControlsTutorial>true</CompletedControlsTutorial></ProgressionManager>";
 
-        /// <summary>Loads gameplayScene in-process (fresh save folder) and runs a frame.</summary>
-        static GameplayState Play(string mission, FreeplaySettings freeplay = null)
+        /// <summary>Loads gameplayScene in-process (fresh save folder with the given progression, none when null) and runs a frame.</summary>
+        static GameplayState Play(string mission, FreeplaySettings freeplay = null, string progress = Progress)
         {
             Host.Reset();
             Application.persistentDataPath = Player.NewSaveFolder();
-            File.WriteAllText(Path.Combine(Application.persistentDataPath, "progression.xml"), Progress);
+            if (progress != null) File.WriteAllText(Path.Combine(Application.persistentDataPath, "progression.xml"), progress);
             Scenes.Register();
             AbstractPlatformUtil.Instance.Initialize();
             Object.Instantiate(InputManagerPrefab.Create());
@@ -82,6 +82,10 @@ namespace Tests
 
             var setting = MissionManager.Instance.GetMission("firsttime").GeneratorSetting;
             Assert.Equal(Types(Generate(setting, 42).Faces[0]), Types(Generate(setting, 42).Faces[0]));
+
+            bomb = Play("firsttime", progress: null).Bomb;
+            Assert.Equal(SceneManager.State.Gameplay, SceneManager.Instance.CurrentState);
+            Assert.Equal(12, bomb.BombComponents.Count);
         }
 
         [Fact]
@@ -194,6 +198,17 @@ namespace Tests
             Assert.Contains("DEFUSED", shown);
             Assert.Contains(Assets.Scripts.Utility.Util.GetResultsFormattedTimeRemaining(System.TimeSpan.FromSeconds(record.TimeRemaining)) + "*", shown);
             Assert.Contains("New Best Time!", shown);
+
+            bomb = Play("firsttime").Bomb;
+            RecordManager.Instance.AddRecord(new GameRecord { MissionID = "firsttime", Result = Defused, TimeRemaining = 300 });
+            foreach (var c in bomb.BombComponents.Where(c => c.IsSolvable)) c.OnPass(c);
+            Host.RunFor(10.5f);
+            SceneManager.Instance.PostGameState.DefusedPage.Continue();
+            Host.RunFrame();
+            shown = Shown();
+            Assert.Contains("DEFUSED", shown);
+            Assert.DoesNotContain("*", shown);
+            Assert.DoesNotContain("New Best Time!", shown);
         }
 
         [Fact]

@@ -153,6 +153,13 @@ namespace Tests
             Assert.False(VRSettings.showDeviceView);
             Assert.False(manager.MirroredDisplayOverlay.gameObject.activeSelf);
 
+            Object.Instantiate(SecondScreenPrefab.Create());
+            Host.RunFrame();
+            Host.PressKey(KeyCode.M);
+            Host.RunFrame();
+            Assert.Equal(SecondScreenManager.SecondScreenModeEnum.MirroredVR, manager.CurrentMode);
+            Assert.Single(Object.FindObjectsOfType<SecondScreenManager>());
+
             manager = Start(false);
             Assert.Equal(SecondScreenManager.SecondScreenModeEnum.Disabled, manager.CurrentMode);
             Assert.False(manager.gameObject.activeSelf);

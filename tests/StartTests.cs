@@ -54,6 +54,26 @@ namespace Tests
             Assert.Contains("<PlayerSettings", File.ReadAllText(path));
         }
 
+        class StoredControlType : KTInputManager
+        {
+            public static void Set(ControlType type) { currentControlType = type; }
+        }
+
+        [Fact]
+        public void InVRWithoutAGazeControlsPrefabTheInputManagerStartsOnTheGamepad()
+        {
+            Host.Reset();
+            VRSettings.enabled = true;
+            Application.persistentDataPath = Player.NewSaveFolder();
+            StoredControlType.Set(ControlType.Gaze);
+            GameObject prefab = InputManagerPrefab.Create();
+            prefab.GetComponent<KTInputManager>().GazeControlsPrefab = null;
+            Object.Instantiate(prefab);
+            VRSettings.enabled = false;
+            Assert.Equal(ControlType.Gamepad, KTInputManager.Instance.CurrentControlType);
+            Assert.True(KTInputManager.Instance.IsActiveController(KTInputManager.Instance.GamepadControls));
+        }
+
         [Fact]
         public void AHeadsetVolumeChangeShowsItsStepForOneAndAHalfSecondsThenFadesOut()
         {
