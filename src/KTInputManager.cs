@@ -137,7 +137,7 @@ public class KTInputManager : MonoBehaviour {
 
 		// With both prefabs absent, or a stored Gaze type without the gaze prefab, Gamepad is forced;
 		// otherwise the stored type is reapplied and SetControlType ignores it if unsupported.
-		if (GazeControlsPrefab == null && MouseControlsPrefab == null)
+		if (GazeControlsPrefab == null && (MouseControlsPrefab == null || CurrentControlType == ControlType.Gaze))
 		{
 			// no gaze controls? switch to gamepad by default
 			SetControlType(ControlType.Gamepad);
@@ -146,7 +146,7 @@ public class KTInputManager : MonoBehaviour {
 		{
 			// pop up to parent function once CurrentControlType has been determined -- handles case
 			// when NO gaze controls are loaded (i.e. google cardboard)
-			SetControlType(GazeControlsPrefab == null && CurrentControlType == ControlType.Gaze ? ControlType.Gamepad : CurrentControlType);
+			SetControlType(CurrentControlType);
 		}
 
 		InputManager.OnDeviceAttached += OnDeviceAttached;

@@ -54,8 +54,7 @@ public class TypewrittenText : MonoBehaviour
             duration += modifiedDuration;
         }
         // A typing routine still running is stopped so only the new text is typed.
-        Cancel();
-        textMesh.text = string.Empty;
+        Cancel(true);
         routine = StartCoroutine(TypeRoutine(delay));
         return duration;
     }
