@@ -54,21 +54,21 @@ public class BombGenerator : MonoBehaviour
 		// Code that draws from Unity's generator during generation also follows the seed.
 		UnityEngine.Random.seed = seed;
 		logger.InfoFormat("Generator settings: {0}", settings.ToString());
-		GameObject gameObject = Object.Instantiate(bombCasePrefab, spawn.transform.position, spawn.transform.rotation) as GameObject;
-		bomb = gameObject.GetComponent<Bomb>();
+		GameObject bombObject = Object.Instantiate(bombCasePrefab, spawn.transform.position, spawn.transform.rotation);
+		bomb = bombObject.GetComponent<Bomb>();
 		bomb.Seed = seed;
 		bomb.SetSpawnPoint(spawn.transform.position);
 		bomb.GetComponent<FloatingHoldable>().HoldableTarget = spawn.HoldableTarget;
 		// Holds faces that still have free spawn points; InstantiateComponent removes a face once
 		// it fills.
 		validBombFaces = new List<BombFace>(bomb.Faces);
-		List<Transform> list = new List<Transform>();
-		Selectable component = bomb.GetComponent<Selectable>();
+		List<Transform> anchors = new List<Transform>();
+		Selectable bombSelectable = bomb.GetComponent<Selectable>();
 		if (settings.FrontFaceOnly)
 		{
-			list.AddRange(bomb.Faces[0].Anchors);
-			component.Children = new Selectable[1];
-			component.Children[0] = bomb.Faces[0].GetComponent<Selectable>();
+			anchors.AddRange(bomb.Faces[0].Anchors);
+			bombSelectable.Children = new Selectable[1];
+			bombSelectable.Children[0] = bomb.Faces[0].GetComponent<Selectable>();
 			logger.Debug("Filling in non-front faces with empty components.");
 			// Filling index 1 repeatedly empties every face except the one at index 0. Each call
 			// consumes a spawn point, so the loop ends.
@@ -81,22 +81,22 @@ public class BombGenerator : MonoBehaviour
 		{
 			foreach (BombFace bombFace in bomb.Faces)
 			{
-				list.AddRange(bombFace.Anchors);
+				anchors.AddRange(bombFace.Anchors);
 			}
-			component.Children = new Selectable[bomb.Faces.Count];
-			for (int i = 0; i < component.Children.Length; i++)
+			bombSelectable.Children = new Selectable[bomb.Faces.Count];
+			for (int i = 0; i < bombSelectable.Children.Length; i++)
 			{
-				component.Children[i] = bomb.Faces[i].GetComponent<Selectable>();
+				bombSelectable.Children[i] = bomb.Faces[i].GetComponent<Selectable>();
 			}
 		}
-		component.Init();
+		bombSelectable.Init();
 		// The timer is placed before anything else so timer-visible modules can claim space on its
 		// face.
 		int index = rand.Next(0, validBombFaces.Count);
-		BombFace bombFace2 = validBombFaces[index];
-		InstantiateComponent(bombFace2, timerComponentPrefab, settings);
-		List<ComponentTypeEnum> list2 = new List<ComponentTypeEnum>();
-		List<ComponentTypeEnum> list3 = new List<ComponentTypeEnum>();
+		BombFace timerFace = validBombFaces[index];
+		InstantiateComponent(timerFace, timerComponentPrefab, settings);
+		List<ComponentTypeEnum> timerVisibleComponentTypes = new List<ComponentTypeEnum>();
+		List<ComponentTypeEnum> anyFaceComponentTypes = new List<ComponentTypeEnum>();
 		foreach (ComponentPool componentPool in settings.ComponentPools)
 		{
 			// Weights reset per pool, so the down-weighting only spreads picks within one pool.
@@ -110,43 +110,43 @@ public class BombGenerator : MonoBehaviour
 					logger.ErrorFormat("Selected {0} except componentPrefabDictionary[selectedType] is null! See https://issues.example/c/1193");
 				} else
 				{
-					logger.InfoFormat("Selected {0} ({1})", (object)selectedType, (object)componentPrefabDictionary[selectedType]);
+					logger.InfoFormat("Selected {0} ({1})", selectedType, componentPrefabDictionary[selectedType]);
 				}
 
 				// Modules that must be seen alongside the timer are placed on the timer face
 				// before any others.
 				if (componentPrefabDictionary[selectedType].RequiresTimerVisibility)
 				{
-					list2.Add(selectedType);
+					timerVisibleComponentTypes.Add(selectedType);
 				}
 				else
 				{
-					list3.Add(selectedType);
+					anyFaceComponentTypes.Add(selectedType);
 				}
 			}
 		}
 
-		logger.DebugFormat("Bomb component list: RequiresTimerVisibility [{0}], AnyFace: [{1}]", string.Join(", ", list2.Select(x => x.ToString()).ToArray()), string.Join(", ", list3.Select(x => x.ToString()).ToArray()));
+		logger.DebugFormat("Bomb component list: RequiresTimerVisibility [{0}], AnyFace: [{1}]", string.Join(", ", timerVisibleComponentTypes.Select(x => x.ToString()).ToArray()), string.Join(", ", anyFaceComponentTypes.Select(x => x.ToString()).ToArray()));
 
-		logger.DebugFormat("Instantiating RequiresTimerVisibility components on {0}", bombFace2.name);
-		foreach (ComponentTypeEnum item in list2)
+		logger.DebugFormat("Instantiating RequiresTimerVisibility components on {0}", timerFace.name);
+		foreach (ComponentTypeEnum componentType in timerVisibleComponentTypes)
 		{
 			// A full timer face has already been removed from validBombFaces, so the module falls
 			// back to any random face.
-			if (bombFace2.ComponentSpawnPoints.Count > 0)
+			if (timerFace.ComponentSpawnPoints.Count > 0)
 			{
-				InstantiateComponent(bombFace2, componentPrefabDictionary[item], settings);
+				InstantiateComponent(timerFace, componentPrefabDictionary[componentType], settings);
 				continue;
 			}
-			logger.ErrorFormat("Bomb component {0} RequiresTimerVisibility but there is no room left on the face of the timer!", item);
-			BombFace selectedFace2 = validBombFaces[rand.Next(0, validBombFaces.Count)];
-			InstantiateComponent(selectedFace2, componentPrefabDictionary[item], settings);
+			logger.ErrorFormat("Bomb component {0} RequiresTimerVisibility but there is no room left on the face of the timer!", componentType);
+			BombFace selectedFace = validBombFaces[rand.Next(0, validBombFaces.Count)];
+			InstantiateComponent(selectedFace, componentPrefabDictionary[componentType], settings);
 		}
 		logger.Debug("Instantiating remaining components on any valid face.");
-		foreach (ComponentTypeEnum item2 in list3)
+		foreach (ComponentTypeEnum componentType in anyFaceComponentTypes)
 		{
-			BombFace selectedFace3 = validBombFaces[rand.Next(0, validBombFaces.Count)];
-			InstantiateComponent(selectedFace3, componentPrefabDictionary[item2], settings);
+			BombFace selectedFace = validBombFaces[rand.Next(0, validBombFaces.Count)];
+			InstantiateComponent(selectedFace, componentPrefabDictionary[componentType], settings);
 		}
 		logger.Debug("Filling remaining spaces with empty components.");
 		// Every leftover spawn point gets an empty component. The loop ends once every face has
@@ -159,11 +159,11 @@ public class BombGenerator : MonoBehaviour
 		{
 			logger.Debug("Generating Widgets");
 			bomb.WidgetManager = new WidgetManager();
-			WidgetGenerator component2 = GetComponent<WidgetGenerator>();
-			if (component2 != null)
+			WidgetGenerator widgetGenerator = GetComponent<WidgetGenerator>();
+			if (widgetGenerator != null)
 			{
-				component2.Init(bomb.WidgetAreas);
-				component2.GenerateWidgets(bomb.WidgetManager);
+				widgetGenerator.Init(bomb.WidgetAreas);
+				widgetGenerator.GenerateWidgets(bomb.WidgetManager);
 			}
 		}
 		TimerComponent timer = bomb.GetTimer();
@@ -183,14 +183,14 @@ public class BombGenerator : MonoBehaviour
 			bombComponent.PrepareForBatch();
 		}
 		bomb.visualTransform.localScale = new Vector3(bombScale, bombScale, bombScale);
-		if ((bool)bomb.GetComponent<TexturePacker>())
+		if (bomb.GetComponent<TexturePacker>())
 		{
 			bomb.GetComponent<TexturePacker>().Init();
 		}
 		StaticCombiner.CombineStatic(bomb.gameObject);
-		foreach (BombComponent bombComponent2 in bomb.BombComponents)
+		foreach (BombComponent bombComponent in bomb.BombComponents)
 		{
-			bombComponent2.BatchComplete();
+			bombComponent.BatchComplete();
 		}
 		return bomb;
 	}
@@ -202,30 +202,30 @@ public class BombGenerator : MonoBehaviour
 	{
 		List<BombFace.ComponentSpawnPoint> componentSpawnPoints = selectedFace.ComponentSpawnPoints;
 		BombFace.ComponentSpawnPoint componentSpawnPoint = componentSpawnPoints[rand.Next(0, componentSpawnPoints.Count)];
-		Transform transform = componentSpawnPoint.Transform;
-		GameObject gameObject = Object.Instantiate(bombComponentPrefab.gameObject, transform.position, transform.rotation) as GameObject;
-		gameObject.transform.parent = bomb.visualTransform;
-		gameObject.transform.localScale = Vector3.one;
-		BombComponent component = gameObject.GetComponent<BombComponent>();
-		bomb.BombComponents.Add(component);
-		if (component.RequiresDeepBackingGeometry)
+		Transform spawnTransform = componentSpawnPoint.Transform;
+		GameObject componentObject = Object.Instantiate(bombComponentPrefab.gameObject, spawnTransform.position, spawnTransform.rotation);
+		componentObject.transform.parent = bomb.visualTransform;
+		componentObject.transform.localScale = Vector3.one;
+		BombComponent bombComponent = componentObject.GetComponent<BombComponent>();
+		bomb.BombComponents.Add(bombComponent);
+		if (bombComponent.RequiresDeepBackingGeometry)
 		{
 			componentSpawnPoint.Backing.CurrentBacking = BombComponentBacking.BackingType.Deep;
 		}
-		NeedyComponent component2 = gameObject.GetComponent<NeedyComponent>();
-		if (component2 != null)
+		NeedyComponent needyComponent = componentObject.GetComponent<NeedyComponent>();
+		if (needyComponent != null)
 		{
-			component2.SecondsBeforeForcedActivation = settings.TimeBeforeNeedyActivation;
+			needyComponent.SecondsBeforeForcedActivation = settings.TimeBeforeNeedyActivation;
 		}
-		Selectable component3 = component.GetComponent<Selectable>();
-		if (component3 != null)
+		Selectable componentSelectable = bombComponent.GetComponent<Selectable>();
+		if (componentSelectable != null)
 		{
-			Selectable component4 = selectedFace.GetComponent<Selectable>();
+			Selectable faceSelectable = selectedFace.GetComponent<Selectable>();
 			int selectableIndex = componentSpawnPoint.SelectableIndex;
 			// Registering at the spawn point's slot index puts the module in the face's selection
 			// grid for navigation.
-			component4.Children[selectableIndex] = component3;
-			component3.Parent = component4;
+			faceSelectable.Children[selectableIndex] = componentSelectable;
+			componentSelectable.Parent = faceSelectable;
 		}
 		// Consuming the point is what makes the fill loops terminate.
 		componentSpawnPoints.Remove(componentSpawnPoint);
@@ -233,9 +233,9 @@ public class BombGenerator : MonoBehaviour
 		{
 			validBombFaces.Remove(selectedFace);
 		}
-		component.OnStrike += bomb.OnStrike;
-		component.OnPass += bomb.OnPass;
-		component.Bomb = bomb;
+		bombComponent.OnStrike += bomb.OnStrike;
+		bombComponent.OnPass += bomb.OnPass;
+		bombComponent.Bomb = bomb;
 		logger.DebugFormat("Instantiated {0} on face {1}, spawn index {2}", bombComponentPrefab.name, selectedFace.name, componentSpawnPoint.SelectableIndex);
 	}
 
@@ -245,24 +245,24 @@ public class BombGenerator : MonoBehaviour
 	/// </summary>
 	protected ComponentTypeEnum SelectWeightedRandomComponentType(List<ComponentTypeEnum> componentTypes)
 	{
-		float num = 0f;
+		float totalWeight = 0f;
 		foreach (ComponentTypeEnum componentType in componentTypes)
 		{
 			if (!componentWeights.ContainsKey(componentType))
 			{
 				componentWeights.Add(componentType, 1f);
 			}
-			num += componentWeights[componentType];
+			totalWeight += componentWeights[componentType];
 		}
-		double num2 = rand.NextDouble() * num;
-		foreach (ComponentTypeEnum componentType2 in componentTypes)
+		double draw = rand.NextDouble() * totalWeight;
+		foreach (ComponentTypeEnum componentType in componentTypes)
 		{
-			if (num2 < (double)componentWeights[componentType2])
+			if (draw < componentWeights[componentType])
 			{
-				componentWeights[componentType2] *= 0.2f;
-				return componentType2;
+				componentWeights[componentType] *= 0.2f;
+				return componentType;
 			}
-			num2 -= componentWeights[componentType2];
+			draw -= componentWeights[componentType];
 		}
 		// Reached only when rounding leaves the draw past every weight; it picks uniformly and
 		// leaves weights unchanged.
