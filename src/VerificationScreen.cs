@@ -30,8 +30,8 @@ public class VerificationScreen : MenuScreen
   protected override void Awake()
   {
     base.Awake();
-    this.DescriptionText.text = string.Format("This game requires Bomb Defusal Manual version {0} to play.\nPlease ensure that you have the correct manual version by\nentering its verification code below.", (object) ManualMetaData.BOMB_CLASSIFICATION);
-    this.VeriCodeFieldLabelText.text = string.Format("Manual version {0}\nverification code", (object) ManualMetaData.BOMB_CLASSIFICATION);
+    this.DescriptionText.text = string.Format("This game requires Bomb Defusal Manual version {0} to play.\nPlease ensure that you have the correct manual version by\nentering its verification code below.", ManualMetaData.BOMB_CLASSIFICATION);
+    this.VeriCodeFieldLabelText.text = string.Format("Manual version {0}\nverification code", ManualMetaData.BOMB_CLASSIFICATION);
     this.SetupButtons(this.GetComponent<Selectable>());
     foreach (VerificationDigitBacking digitBacking in this.DigitBackings)
     {
@@ -49,33 +49,33 @@ public class VerificationScreen : MenuScreen
     {
       // Copy the loop variable so each lambda captures its own value. Capturing index directly
       // would make every button add 10.
-      int num = index + 1;
-      buttonParent.Children[index].OnInteract += (Selectable.OnInteractHandler) (() =>
+      int digit = index + 1;
+      buttonParent.Children[index].OnInteract += () =>
       {
-        this.AddDigit(num);
+        this.AddDigit(digit);
         return false;
-      });
+      };
     }
-    buttonParent.Children[10].OnInteract += (Selectable.OnInteractHandler) (() =>
+    buttonParent.Children[10].OnInteract += () =>
     {
       this.AddDigit(0);
       return false;
-    });
-    buttonParent.Children[11].OnInteract += (Selectable.OnInteractHandler) (() =>
+    };
+    buttonParent.Children[11].OnInteract += () =>
     {
       this.RemoveDigit();
       return false;
-    });
-    buttonParent.Children[13].OnInteract += (Selectable.OnInteractHandler) (() =>
+    };
+    buttonParent.Children[13].OnInteract += () =>
     {
       this.LearnMore();
       return false;
-    });
-    buttonParent.Children[14].OnInteract += (Selectable.OnInteractHandler) (() =>
+    };
+    buttonParent.Children[14].OnInteract += () =>
     {
       this.Submit();
       return false;
-    });
+    };
     // Start from the default button so the first SetupSelection has a valid index to select.
     this.lastSelectionIndex = buttonParent.DefaultSelectableIndex;
   }
@@ -96,15 +96,13 @@ public class VerificationScreen : MenuScreen
     Selectable currentSelectable = KTInputManager.Instance.GetCurrentSelectable();
     for (int index = 0; index < children.Length; ++index)
     {
-      // The cast makes the comparison use Unity's Object equality, which also treats destroyed
-      // objects as null.
-      if ((UnityEngine.Object) currentSelectable == (UnityEngine.Object) children[index])
+      if (currentSelectable == children[index])
       {
         this.lastSelectionIndex = index;
         break;
       }
     }
-    KTInputManager.Instance.RootSelectable = (Selectable) null;
+    KTInputManager.Instance.RootSelectable = null;
   }
 
   protected override void Update()
@@ -117,12 +115,12 @@ public class VerificationScreen : MenuScreen
      && this.selectionActive 
      && MenuManager.WasIncorrectInput(true))
     {
-      MenuManager.Instance.TransitionToScreen(MenuManager.ScreenType.ControlsScreen, MenuManager.TransitionType.Push, (System.Action) null);
+      MenuManager.Instance.TransitionToScreen(MenuManager.ScreenType.ControlsScreen, MenuManager.TransitionType.Push, null);
     }
     // Physical keyboard entry is accepted only outside VR and while this screen holds selection.
     if (AbstractPlatformUtil.Instance.IsVRMode() || !this.selectionActive)
       return;
-    KeyCode[] keyCodeArray1 = new KeyCode[10]
+    KeyCode[] alphaKeys = new KeyCode[10]
     {
       KeyCode.Alpha0,
       KeyCode.Alpha1,
@@ -136,12 +134,12 @@ public class VerificationScreen : MenuScreen
       KeyCode.Alpha9
     };
     // The array index equals the digit on the key, so the index is passed straight through.
-    for (int index = 0; index < keyCodeArray1.Length; ++index)
+    for (int index = 0; index < alphaKeys.Length; ++index)
     {
-      if (UnityEngine.Input.GetKeyDown(keyCodeArray1[index]))
+      if (UnityEngine.Input.GetKeyDown(alphaKeys[index]))
         this.AddDigit(index);
     }
-    KeyCode[] keyCodeArray2 = new KeyCode[10]
+    KeyCode[] keypadKeys = new KeyCode[10]
     {
       KeyCode.Keypad0,
       KeyCode.Keypad1,
@@ -154,9 +152,9 @@ public class VerificationScreen : MenuScreen
       KeyCode.Keypad8,
       KeyCode.Keypad9
     };
-    for (int index = 0; index < keyCodeArray2.Length; ++index)
+    for (int index = 0; index < keypadKeys.Length; ++index)
     {
-      if (UnityEngine.Input.GetKeyDown(keyCodeArray2[index]))
+      if (UnityEngine.Input.GetKeyDown(keypadKeys[index]))
         this.AddDigit(index);
     }
     if (UnityEngine.Input.GetKeyDown(KeyCode.Return))
@@ -168,8 +166,8 @@ public class VerificationScreen : MenuScreen
 
   protected void LearnMore()
   {
-    MasterAudio.PlaySound3DAtTransformAndForget("titlemenupressed", this.transform, 1f, new float?(), 0.0f);
-    MenuManager.Instance.TransitionToScreen(MenuManager.ScreenType.LearnMoreScreen, MenuManager.TransitionType.Push, (System.Action) null);
+    MasterAudio.PlaySound3DAtTransformAndForget("titlemenupressed", this.transform);
+    MenuManager.Instance.TransitionToScreen(MenuManager.ScreenType.LearnMoreScreen, MenuManager.TransitionType.Push, null);
   }
 
   protected void Submit()
@@ -198,11 +196,11 @@ public class VerificationScreen : MenuScreen
 
   public void AddDigit(int num)
   {
-    MasterAudio.PlaySound3DAtTransformAndForget("titlemenupressed", this.transform, 1f, new float?(), 0.0f);
+    MasterAudio.PlaySound3DAtTransformAndForget("titlemenupressed", this.transform);
     // Presses beyond the last slot change no text.
     if (this.currentDigit < this.Digits.Length)
     {
-      this.Digits[this.currentDigit].text = string.Empty + (object) num;
+      this.Digits[this.currentDigit].text = num.ToString();
       this.DigitBackings[this.currentDigit].SetAnimation(VerificationDigitBacking.AnimationState.Idle);
       this.DigitBackings[this.currentDigit].Opacity = this.DigitBackings[this.currentDigit].MaxOpacity;
     }
@@ -216,7 +214,7 @@ public class VerificationScreen : MenuScreen
 
   public void RemoveDigit()
   {
-    MasterAudio.PlaySound3DAtTransformAndForget("titlemenupressed", this.transform, 1f, new float?(), 0.0f);
+    MasterAudio.PlaySound3DAtTransformAndForget("titlemenupressed", this.transform);
     // currentDigit points at the next empty slot; reset its highlight before stepping back onto
     // the last filled slot.
     if (this.currentDigit > 0 && this.currentDigit < this.DigitBackings.Length)
@@ -244,7 +242,7 @@ public class VerificationScreen : MenuScreen
 
   protected void CorrectCode()
   {
-    MasterAudio.PlaySoundAndForget("CorrectDigitalChime", 1f, new float?(), 0.0f);
+    MasterAudio.PlaySoundAndForget("CorrectDigitalChime");
     // Drop input before the fade so no further digits or submits arrive during the success
     // animation.
     this.ReleaseSelection();
@@ -252,12 +250,12 @@ public class VerificationScreen : MenuScreen
     this.CorrectBacking.VertColor = new UnityEngine.Color(1f, 1f, 1f, 0.0f);
     this.CorrectBacking.gameObject.SetActive(true);
     // Fades the success backing alpha from 0 to 1 over CorrectFadeTime, then calls Unlock.
-    LeanTween.value(this.CorrectBacking.gameObject, (Action<float>) (newValue => this.CorrectBacking.VertColor = new UnityEngine.Color(1f, 1f, 1f, newValue)), 0.0f, 1f, this.CorrectFadeTime).setOnComplete(new System.Action(this.Unlock));
+    LeanTween.value(this.CorrectBacking.gameObject, newValue => this.CorrectBacking.VertColor = new UnityEngine.Color(1f, 1f, 1f, newValue), 0.0f, 1f, this.CorrectFadeTime).setOnComplete(this.Unlock);
   }
 
   protected void IncorrectCode()
   {
-    MasterAudio.PlaySoundAndForget("strike", 1f, new float?(), 0.0f);
+    MasterAudio.PlaySoundAndForget("strike");
     this.ClearDigits();
     this.IncorrectBacking.Flash();
   }
@@ -268,15 +266,15 @@ public class VerificationScreen : MenuScreen
     // first.
     ProgressionManager.Instance.RecordUnlockedBombClass(ManualMetaData.BOMB_CLASSIFICATION);
     this.ReleaseSelection();
-    this.StartCoroutine(Assets.Scripts.Utility.Util.PerformDelegateAfterDelayRoutine(this.ExitDelay, (System.Action) (() =>
+    this.StartCoroutine(Assets.Scripts.Utility.Util.PerformDelegateAfterDelayRoutine(this.ExitDelay, () =>
     {
       // Players who have not finished the controls tutorial are routed to it instead of leaving
       // the title flow.
       if (!ProgressionManager.Instance.HasCompletedControlsTutorial())
-        MenuManager.Instance.TransitionToScreen(MenuManager.ScreenType.ControlsTutorialIntro, MenuManager.TransitionType.Swap, (System.Action) null);
+        MenuManager.Instance.TransitionToScreen(MenuManager.ScreenType.ControlsTutorialIntro, MenuManager.TransitionType.Swap, null);
       else
         SceneManager.Instance.UnlockState.ExitTransition();
-    })));
+    }));
   }
 
   public override void Pause()
