@@ -157,29 +157,29 @@ public class SceneManager : MonoBehaviour
         // Create our game states.
         if (this.UnlockStatePrefab)
         {
-            this.UnlockState = (GameObject.Instantiate(this.UnlockStatePrefab, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<UnlockState>();
-            this.UnlockState.transform.parent = base.transform;
+            this.UnlockState = GameObject.Instantiate(this.UnlockStatePrefab, Vector3.zero, Quaternion.identity).GetComponent<UnlockState>();
+            this.UnlockState.transform.parent = this.transform;
             this.UnlockState.transform.localScale = Vector3.one;
         }
 
         if (this.SetupStatePrefab)
         {
-            this.SetupState = (GameObject.Instantiate(this.SetupStatePrefab, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<SetupState>();
-            this.SetupState.transform.parent = base.transform;
+            this.SetupState = GameObject.Instantiate(this.SetupStatePrefab, Vector3.zero, Quaternion.identity).GetComponent<SetupState>();
+            this.SetupState.transform.parent = this.transform;
             this.SetupState.transform.localScale = Vector3.one;
         }
 
         if (this.GameplayStatePrefab)
         {
-            this.GameplayState = (GameObject.Instantiate(this.GameplayStatePrefab, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<GameplayState>();
-            this.GameplayState.transform.parent = base.transform;
+            this.GameplayState = GameObject.Instantiate(this.GameplayStatePrefab, Vector3.zero, Quaternion.identity).GetComponent<GameplayState>();
+            this.GameplayState.transform.parent = this.transform;
             this.GameplayState.transform.localScale = Vector3.one;
         }
 
         if (this.PostGameStatePrefab)
         {
-            this.PostGameState = (GameObject.Instantiate(this.PostGameStatePrefab, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<PostGameState>();
-            this.PostGameState.transform.parent = base.transform;
+            this.PostGameState = GameObject.Instantiate(this.PostGameStatePrefab, Vector3.zero, Quaternion.identity).GetComponent<PostGameState>();
+            this.PostGameState.transform.parent = this.transform;
             this.PostGameState.transform.localScale = Vector3.one;
         }
     }
@@ -194,11 +194,11 @@ public class SceneManager : MonoBehaviour
             !ProgressionManager.Instance.HasWatchedGameOverview() ||
             !ProgressionManager.Instance.HasCompletedControlsTutorial()))
         {
-            this.EnterUnlockState(global::UnlockState.DisplayType.FirstLaunch);
+            this.EnterUnlockState(UnlockState.DisplayType.FirstLaunch);
         }
         else if (this.UnlockState && DemoManager.Instance.Settings.AlwaysShowControlsTutorial)
         {
-            this.EnterUnlockState(global::UnlockState.DisplayType.Controls);
+            this.EnterUnlockState(UnlockState.DisplayType.Controls);
         }
         else if (this.SetupState)
         {
@@ -319,7 +319,7 @@ public class SceneManager : MonoBehaviour
     {
         this.CurrentState = State.Transitioning;
 
-        System.Action fadeInDelegate = new System.Action(() => {
+        System.Action fadeInDelegate = () => {
             
             if (onFadeOutComplete != null)
             {
@@ -333,23 +333,23 @@ public class SceneManager : MonoBehaviour
             this.PostGameState.EnterState(success);
 
             this.FadeIn(fadeInTime);
-        });
+        };
 
         // With no delay the fade starts at once instead of going through a delay coroutine.
         if (fadeOutDelay <= 0)
         {
             this.FadeOut(fadeOutTime, delegate()
             {
-                base.StartCoroutine(Util.PerformDelegateAfterDelayRoutine(fadeInDelay, fadeInDelegate));
+                this.StartCoroutine(Util.PerformDelegateAfterDelayRoutine(fadeInDelay, fadeInDelegate));
             });
         }
         else
         {
-            base.StartCoroutine(Util.PerformDelegateAfterDelayRoutine(fadeOutDelay, new System.Action(() => {
+            this.StartCoroutine(Util.PerformDelegateAfterDelayRoutine(fadeOutDelay, () => {
                 this.FadeOut(fadeOutTime, delegate() {
-                    base.StartCoroutine(Util.PerformDelegateAfterDelayRoutine(fadeInDelay, fadeInDelegate));
+                    this.StartCoroutine(Util.PerformDelegateAfterDelayRoutine(fadeInDelay, fadeInDelegate));
                 });
-            })));
+            }));
         }
     }
 
@@ -380,7 +380,7 @@ public class SceneManager : MonoBehaviour
         logger.Info("Fading in...");
 
         // Music starts rising 0.1 s after the picture starts to clear.
-        base.StartCoroutine(this.FadeInMusicRoutine(fadeTime));
+        this.StartCoroutine(this.FadeInMusicRoutine(fadeTime));
 
         LoadingOverlay.Instance.Disable();
 
@@ -437,7 +437,7 @@ public class SceneManager : MonoBehaviour
     {
         // Cancels coroutines on this component, such as a pending defusal sequence, so the
         // explosion result takes over.
-        base.StopAllCoroutines();
+        this.StopAllCoroutines();
 
         // A zero fade-out turns the screen black at once; post-game then fades in after 4 s, over
         // 2 s.
@@ -448,7 +448,7 @@ public class SceneManager : MonoBehaviour
     {
         this.CurrentState = State.Transitioning;
 
-        base.StartCoroutine(this.DelayedFadeOutRoutine(fadeDuration, delay, restartDelay, delegate()
+        this.StartCoroutine(this.DelayedFadeOutRoutine(fadeDuration, delay, restartDelay, delegate()
         {
             this.ResetGame();
         }));
@@ -469,9 +469,9 @@ public class SceneManager : MonoBehaviour
 
             logger.InfoFormat("Waiting {0} seconds before completing fade...", completionDelay);
 
-            base.StartCoroutine(Util.PerformDelegateAfterDelayRoutine(completionDelay, new System.Action(() => {
+            this.StartCoroutine(Util.PerformDelegateAfterDelayRoutine(completionDelay, () => {
                 onComplete();
-            })));
+            }));
         });
     }
 
@@ -526,14 +526,14 @@ public class SceneManager : MonoBehaviour
                 // fading back in waits for the device's reset time.
                 AbstractVRDevice.Instance.RecenterGameCamera();
 
-                base.StartCoroutine(Util.PerformDelegateAfterDelayRoutine(AbstractVRDevice.Instance.GetDeviceResetOrientationTime(), new System.Action(() => {
+                this.StartCoroutine(Util.PerformDelegateAfterDelayRoutine(AbstractVRDevice.Instance.GetDeviceResetOrientationTime(), () => {
 
                     ScreenFaderUtil.Instance.Fade(Color.black, new Color(0, 0, 0, 0), this.RapidFadeInTime, false, delegate() {
                         // Cleared only when the fade back in completes, which allows the next
                         // recenter.
                         this.isResettingOrientation = false;
                     });
-                })));
+                }));
             });
         }
     }
@@ -541,8 +541,8 @@ public class SceneManager : MonoBehaviour
     public void UpdateSoundSettings(bool updateVolume)
     {
         // Settings hold percentages, so 75 becomes 0.75.
-        float musicVolume = (float)KTInputManager.Instance.PlayerSettings.MusicVolume / 100f;
-        float sfxVolume = (float)KTInputManager.Instance.PlayerSettings.SFXVolume / 100f;
+        float musicVolume = KTInputManager.Instance.PlayerSettings.MusicVolume / 100f;
+        float sfxVolume = KTInputManager.Instance.PlayerSettings.SFXVolume / 100f;
 
         if (this.MusicController != null)
         {
@@ -565,7 +565,7 @@ public class SceneManager : MonoBehaviour
 
         if (AbstractPlatformUtil.Instance.IsVRMode())
         {
-            base.StartCoroutine(Util.FixMirroringBug());
+            this.StartCoroutine(Util.FixMirroringBug());
         }
     }
 }
