@@ -20,7 +20,7 @@ namespace Assets.Scripts.Missions
 			switch (SpecialComponentType)
 			{
 			case SpecialComponentTypeEnum.ALL_SOLVABLE:
-				List<ComponentTypeEnum> solvableList = MissionUtil.GetSpecialComponentList(SpecialComponentTypeEnum.ALL_SOLVABLE).ToList<ComponentTypeEnum>();
+				List<ComponentTypeEnum> solvableList = MissionUtil.GetSpecialComponentList(SpecialComponentTypeEnum.ALL_SOLVABLE).ToList();
 				// Except removes vetoed types and also collapses duplicates in the solvable list.
 				return solvableList.Except(AllSolvableVetoComponentTypes).ToList();
 			case SpecialComponentTypeEnum.ALL_NEEDY:

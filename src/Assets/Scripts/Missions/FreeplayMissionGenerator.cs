@@ -13,7 +13,7 @@ namespace Assets.Scripts.Missions
 		public static Mission Generate(FreeplaySettings freeplaySettings)
 		{
 			Mission mission = ScriptableObject.CreateInstance<Mission>();
-			mission.name = "freeplay";
+			mission.name = FREEPLAY_MISSION_ID;
 			mission.DisplayName = "Freeplay";
 			mission.GeneratorSetting = new GeneratorSetting
 			{
@@ -25,18 +25,18 @@ namespace Assets.Scripts.Missions
 			mission.PacingEventsEnabled = true;
 			// One slot is reserved for a needy module, so the total stays ModuleCount. For
 			// example, 11 with needy gives 10 solvable and 1 needy.
-			int num = (freeplaySettings.HasNeedy ? 1 : 0);
+			int needyCount = freeplaySettings.HasNeedy ? 1 : 0;
 			mission.GeneratorSetting.ComponentPools.Add(new ComponentPool
 			{
-				Count = freeplaySettings.ModuleCount - num,
+				Count = freeplaySettings.ModuleCount - needyCount,
 				SpecialComponentType = SpecialComponentTypeEnum.ALL_SOLVABLE,
 				AllSolvableVetoComponentTypes = GetFreeplayComponentVetos()
 			});
-			if (num > 0)
+			if (needyCount > 0)
 			{
 				mission.GeneratorSetting.ComponentPools.Add(new ComponentPool
 				{
-					Count = num,
+					Count = needyCount,
 					SpecialComponentType = SpecialComponentTypeEnum.ALL_NEEDY
 				});
 			}

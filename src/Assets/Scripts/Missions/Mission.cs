@@ -48,7 +48,7 @@ namespace Assets.Scripts.Missions
 		{
 			get
 			{
-				return base.name;
+				return name;
 			}
 		}
 
