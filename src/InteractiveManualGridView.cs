@@ -238,7 +238,7 @@ public class InteractiveManualGridView : MonoBehaviour
     /// </summary>
     public ManualPageThumbnail CreateThumbnail(string pageName, int pageIndex, Material material)
     {
-        ManualPageThumbnail newThumbnail = Instantiate(ThumbnailPrefab, Vector3.zero, Quaternion.identity) as ManualPageThumbnail;
+        ManualPageThumbnail newThumbnail = Instantiate(ThumbnailPrefab, Vector3.zero, Quaternion.identity);
         newThumbnail.transform.parent = thumbnailsContainer.transform;
         newThumbnail.DisplayText = pageName;
         newThumbnail.name = "Thumbnail (" + pageName + ")";

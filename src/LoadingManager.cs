@@ -127,7 +127,7 @@ public class LoadingManager : MonoBehaviour
 
         TitleFollowCamera.TransformToFollow =
             Assets.Scripts.Platform.AbstractPlatformUtil.Instance
-                .PlayerController.GetActiveCenterTransform().transform;
+                .PlayerController.GetActiveCenterTransform();
 
         TitleFollowCamera.enabled = false;
 
@@ -207,10 +207,10 @@ public class LoadingManager : MonoBehaviour
         LeanTween
             .value(LoadingText.gameObject, (float newValue) =>
             {
-                var newColor = (Color) LoadingText.color;
+                var newColor = LoadingText.color;
                 newColor.a = newValue;
                 LoadingText.color = newColor;
-            }, (float) LoadingText.color.a, 0,
+            }, LoadingText.color.a, 0,
                 TextFadeTime)
             .setOnComplete(() =>
             {
@@ -233,7 +233,7 @@ public class LoadingManager : MonoBehaviour
                 ContinueText.Opacity = 0;
 
                 ManualVersionText.gameObject.SetActive(true);
-                var colour = (Color) ManualVersionText.color;
+                var colour = ManualVersionText.color;
                 colour.a = 0;
                 ManualVersionText.color = colour;
 
@@ -254,7 +254,7 @@ public class LoadingManager : MonoBehaviour
                             ContinueText.Opacity = newValue;
 
                             // This reuses the captured colour variable from the enclosing closure.
-                            colour = (Color) ManualVersionText.color;
+                            colour = ManualVersionText.color;
                             colour.a = newValue;
                             ManualVersionText.color = colour;
                         }, 0, 1, TextFadeTime)

@@ -105,7 +105,7 @@ public class MissionTableOfContentsPageManager : MonoBehaviour
         // section throws at MissionIDs[0] before the loop starts.
         while (curSection != null && curMissionID != null)
         {
-            MissionTableOfContentsPage toc = Instantiate(PagePrefab, Vector3.zero, Quaternion.identity) as MissionTableOfContentsPage;
+            MissionTableOfContentsPage toc = Instantiate(PagePrefab, Vector3.zero, Quaternion.identity);
 
             toc.transform.parent = this.transform;
             toc.transform.localPosition = Vector3.zero;

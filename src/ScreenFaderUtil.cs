@@ -74,7 +74,7 @@ public class ScreenFaderUtil : MonoBehaviour
     public void Fade(Color fromColor, Color toColor, float fadeDuration, bool hold, VoidDelegate onComplete)
     {
         // Starting a fade cancels any running one, and the cancelled fade's onComplete never runs.
-        base.StopAllCoroutines();
+        StopAllCoroutines();
 
         // A zero or negative duration applies the target color at once.
         if (fadeDuration <= 0)
@@ -84,7 +84,7 @@ public class ScreenFaderUtil : MonoBehaviour
             fromColor = toColor;
         }
 
-        base.StartCoroutine(this.FadeRoutine(fromColor, toColor, fadeDuration, hold, onComplete));
+        StartCoroutine(this.FadeRoutine(fromColor, toColor, fadeDuration, hold, onComplete));
     }
 
     protected void SetFade(Color color)

@@ -78,8 +78,6 @@ public class SecondScreenControls : MonoBehaviour
 			return;
 		}
 		
-		InteractiveManual interactiveManual = SecondScreenManager.Instance.InteractiveManualSecondScreen.InteractiveManual;
-		
 		HandleMirrorToggling();
 		
 		if (SecondScreenManager.Instance.CurrentMode == SecondScreenManager.SecondScreenModeEnum.InteractiveManual)

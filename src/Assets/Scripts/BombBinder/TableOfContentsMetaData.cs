@@ -10,7 +10,7 @@ namespace Assets.Scripts.BombBinder
         public int SectionNum;
         public List<string> MissionIDs;
         /// <summary>
-        /// Serialized unlock threshold, not read anywhere in these files.
+        /// How many missions of the previous section must be completed before this section unlocks.
         /// </summary>
         public int PreviousSectionCompletionCountRequiredBeforeUnlock;
 

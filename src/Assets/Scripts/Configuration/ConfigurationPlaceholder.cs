@@ -1,6 +1,6 @@
 namespace Assets.Scripts.Configuration
 {
-    /// <summary>Keeps the namespace that the first commit imports; nothing in this build lives here.</summary>
+    /// <summary>Keeps the namespace that SecondScreenManager imports; nothing in this build lives here.</summary>
     internal static class ConfigurationPlaceholder
     {
     }
